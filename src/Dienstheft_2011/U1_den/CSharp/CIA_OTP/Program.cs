@@ -11,7 +11,7 @@ namespace ConsoleApplication1
         static int Main()
         {
             byte[] LisLos = new byte[100000];
-            bool SeitenEnde = false;
+            bool DateiAusgabe = false;
             bool Debug = false;
 
             int i, zufall, kryptozahl;
@@ -48,9 +48,9 @@ namespace ConsoleApplication1
                 Standard_Output.Write("B oder D drücken: ");
                 antw = Standard_Input.ReadLine().ToUpper();
                 if (antw == "D")
-                { SeitenEnde = true; }
+                { DateiAusgabe = true; }
                 else
-                { SeitenEnde = false; }
+                { DateiAusgabe = false; }
                 Standard_Output.WriteLine();
 
                 Standard_Output.Write("(1*) Quadplex (4fach) Wiederholungen: ");
@@ -80,7 +80,7 @@ namespace ConsoleApplication1
             }
 
             StreamWriter file_Output = new StreamWriter(new FileStream("OTP.txt", FileMode.Create));
-            if (SeitenEnde) Console.SetOut(file_Output);
+            if (DateiAusgabe) Console.SetOut(file_Output);
 
             Standard_Output.WriteLine();
 
@@ -142,7 +142,7 @@ namespace ConsoleApplication1
                     Debug_Quad - n, Debug_Triple - m, Debug_Double - o);
             }
 
-            if (SeitenEnde) file_Output.Close();
+            if (DateiAusgabe) file_Output.Close();
             Standard_Output.WriteLine("Press Enter then continue");
             return Convert.ToInt32(Standard_Input.Read());
         }// Main
