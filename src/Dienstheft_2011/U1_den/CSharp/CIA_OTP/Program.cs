@@ -147,7 +147,7 @@ namespace ConsoleApplication1
             return Convert.ToInt32(Standard_Input.Read());
         }// Main
 
-        static void Ausgabe(int zufall, string aNo, bool Seite)
+        static void Ausgabe(int zufall, string aNo, bool Debug)
         {
             int i,  l;
             string Zahltext;
@@ -166,7 +166,7 @@ namespace ConsoleApplication1
                 zeile++;
             }
 
-            if ((zeile > 25) | ((seite == 1) && (!Seite)))
+            if ((zeile > 25) | ((seite == 1) && (!Debug)))
             {
                 string tmp;
                 string txt2 = "";
