@@ -15,9 +15,9 @@ namespace ConsoleApplication1
             bool Debug = false;
 
             int i, zufall, kryptozahl;
-            int n = 1, Debug_Quad;
-            int m = 18, Debug_Triple;
-            int o = 921, Debug_Double;
+            int Quadplex = 1, Debug_Quad;
+            int Triplex = 18, Debug_Triple;
+            int Duplex = 921, Debug_Double;
 
             string antw;
             string aNo = "33/0254";
@@ -29,7 +29,7 @@ namespace ConsoleApplication1
             Standard_Output.WriteLine("Standartparameter:");
             Standard_Output.WriteLine("Agenten Nr.: " + aNo + " :");
             Standard_Output.WriteLine("Bildschirmausgabe");
-            Standard_Output.WriteLine("Wiederholungen: Quadplex = {0}; Triplex = {1}; Duplex = {2}", n, m, o);
+            Standard_Output.WriteLine("Wiederholungen: Quadplex = {0}; Triplex = {1}; Duplex = {2}", Quadplex, Triplex, Duplex);
             Standard_Output.WriteLine("Debug - Ausgeben der Wiederholungen: OFF");
 
             Standard_Output.Write("Wollen Sie Parameter vorgeben? ( J / N ) ");
@@ -56,19 +56,19 @@ namespace ConsoleApplication1
                 Standard_Output.Write("(1*) Quadplex (4fach) Wiederholungen: ");
                 antw = Standard_Input.ReadLine();
                 if (antw != "")
-                { n = Convert.ToInt16(antw); }
+                { Quadplex = Convert.ToInt16(antw); }
                 Standard_Output.WriteLine();
 
                 Standard_Output.Write("(18*) Triplex (3fach) Wiederholungen: ");
                 antw = Standard_Input.ReadLine();
                 if (antw != "")
-                { m = Convert.ToInt16(antw); }
+                { Triplex = Convert.ToInt16(antw); }
                 Standard_Output.WriteLine();
 
                 Standard_Output.Write("(921*) Douplex (2fach) Wiederholungen: ");
                 antw = Standard_Input.ReadLine();
                 if (antw != "")
-                { o = Convert.ToInt16(antw); }
+                { Duplex = Convert.ToInt16(antw); }
                 Standard_Output.WriteLine();
 
                 Standard_Output.Write("Debug: Angaben der Wiederholungen und Seitenformat drucken ( J / N ): ");
@@ -90,9 +90,9 @@ namespace ConsoleApplication1
 
             zufall = NaechsteZufallszahl(zufallsgenerator);
             kryptozahl = 10000;
-            Debug_Quad = n; // Debug_Quad : Quadplex Wiederholungen
-            Debug_Double = o; // Debug_Double : Duplex Wiederholungen
-            Debug_Triple = m; // Debug_Triple :Triplex Wiederholungen
+            Debug_Quad = Quadplex; // Debug_Quad : Quadplex Wiederholungen
+            Debug_Double = Duplex; // Debug_Double : Duplex Wiederholungen
+            Debug_Triple = Triplex; // Debug_Triple :Triplex Wiederholungen
 
             while (kryptozahl > 0)
             {
@@ -106,27 +106,27 @@ namespace ConsoleApplication1
                         kryptozahl--;
                         break;
                     case 1: // die Zufallszahl wurde zum ersten mal wiederholt
-                        if (o > 0)
+                        if (Duplex > 0)
                         {
-                            o--;
+                            Duplex--;
                             Ausgabe(zufall, aNo, Debug);
                             LisLos[zufall]++;
                             kryptozahl--;
                         }
                         break;
                     case 2: // die Zufallszahl wurde zum zweiten mal wiederholt
-                        if (m > 0)
+                        if (Triplex > 0)
                         {
-                            m--;
+                            Triplex--;
                             Ausgabe(zufall, aNo, Debug);
                             LisLos[zufall]++;
                             kryptozahl--;
                         }
                         break;
                     case 3:
-                        if (n > 0)
+                        if (Quadplex > 0)
                         {
-                            n--;
+                            Quadplex--;
                             Ausgabe(zufall, aNo, Debug);
                             LisLos[zufall]++;
                             kryptozahl--;
@@ -139,7 +139,7 @@ namespace ConsoleApplication1
             {
                 Standard_Output.WriteLine();
                 Standard_Output.WriteLine("Debug Repeat, Quad {0}, Tripple {1}, Double {2}",
-                    Debug_Quad - n, Debug_Triple - m, Debug_Double - o);
+                    Debug_Quad - Quadplex, Debug_Triple - Triplex, Debug_Double - Duplex);
             }
 
             if (DateiAusgabe) file_Output.Close();
