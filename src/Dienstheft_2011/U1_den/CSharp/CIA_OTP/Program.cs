@@ -10,7 +10,7 @@ namespace ConsoleApplication1
 
         static int Main()
         {
-            byte[] LisLos = new byte[100000];
+            byte[] Ziehungen = new byte[100000];
             bool DateiAusgabe = false;
             bool Debug = false;
 
@@ -86,7 +86,7 @@ namespace ConsoleApplication1
 
             // Feld löschen
             for (i = 0; i < 99999; i++)
-            { LisLos[i] = 0; }
+            { Ziehungen[i] = 0; }
 
             zufall = NaechsteZufallszahl(zufallsgenerator);
             kryptozahl = 10000;
@@ -98,11 +98,11 @@ namespace ConsoleApplication1
             {
                 zufall = zufall ^ NaechsteZufallszahl(zufallsgenerator);
                 zufall = zufall % 99999;
-                switch (LisLos[zufall])
+                switch (Ziehungen[zufall])
                 {
                     case 0: // die Zufallszahl wurde noch nicht gezogen
                         Ausgabe(zufall, aNo, Debug);
-                        LisLos[zufall]++;
+                        Ziehungen[zufall]++;
                         kryptozahl--;
                         break;
                     case 1: // die Zufallszahl wurde zum ersten mal wiederholt
@@ -110,7 +110,7 @@ namespace ConsoleApplication1
                         {
                             Duplex--;
                             Ausgabe(zufall, aNo, Debug);
-                            LisLos[zufall]++;
+                            Ziehungen[zufall]++;
                             kryptozahl--;
                         }
                         break;
@@ -119,7 +119,7 @@ namespace ConsoleApplication1
                         {
                             Triplex--;
                             Ausgabe(zufall, aNo, Debug);
-                            LisLos[zufall]++;
+                            Ziehungen[zufall]++;
                             kryptozahl--;
                         }
                         break;
@@ -128,7 +128,7 @@ namespace ConsoleApplication1
                         {
                             Quadplex--;
                             Ausgabe(zufall, aNo, Debug);
-                            LisLos[zufall]++;
+                            Ziehungen[zufall]++;
                             kryptozahl--;
                         }
                         break;
