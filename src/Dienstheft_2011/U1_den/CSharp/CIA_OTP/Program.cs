@@ -144,7 +144,7 @@ namespace ConsoleApplication1
 
             if (DateiAusgabe) file_Output.Close();
             Standard_Output.WriteLine("Press Enter then continue");
-            return Convert.ToInt32(Standard_Input.Read());
+            return Standard_Input.Read();
         }// Main
 
         static void Ausgabe(int zufall, string aNo, bool Debug)
